@@ -9,8 +9,13 @@ namespace UnityEngine.SceneManagement
     {
         public static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
 
+        /// <summary>
+        /// Builds the scene at sceneBuildIndex with its builder, in place of every object of the
+        /// scene before.
+        /// </summary>
         public static void LoadScene(int sceneBuildIndex)
         {
+            Engine.objects.Clear();
             builders[sceneBuildIndex]();
         }
     }
