@@ -52,7 +52,12 @@ public static class Program
         {
             line = line.Trim();
             List<string> heard = new List<string>();
-            if (line.Length == 1 && line[0] >= '1' && line[0] <= '9')
+            if (line == "r")
+            {
+                // A click on the restart button of the scene as it is now.
+                Find<Restart>().LoadGame();
+            }
+            else if (line.Length == 1 && line[0] >= '1' && line[0] <= '9')
             {
                 // The key is down for one frame; then, as after every line, a frame runs with no
                 // key, as the engine's frames run on while the player looks.

@@ -91,4 +91,22 @@ public class GameTests
         Assert.Equal((0, 0), (move.xValue, move.yValue));
         Assert.Equal(4, Marks("O").Length);
     }
+
+    [Fact]
+    public void RestartClearsFinishedGameAndPlaysAgain()
+    {
+        Press(5, 3, 1);
+        Engine.RunFrame();
+        Assert.Equal("Lost again...", Program.Find<Text>().text);
+
+        Program.Find<Restart>().LoadGame();
+        Engine.RunFrame();
+        Assert.Empty(Marks("X"));
+        Assert.Empty(Marks("O"));
+        Assert.Equal("", Program.Find<Text>().text);
+
+        Press(7);
+        Assert.Equal(new[] { new Vector3(0, 1, 0) }, Marks("X"));
+        Assert.Single(Marks("O"));
+    }
 }
