@@ -283,7 +283,7 @@ public class Manager : MonoBehaviour
     /// True when a complete row, column or diagonal holds plValue 2, the computer's mark placed in
     /// Inputs.
     /// </summary>
-    public bool hasPlayerWon()
+    public bool hasAIWon()
     {
 
         // Every cell is null-checked before plValue is read, because empty cells hold null.
@@ -328,7 +328,7 @@ public class Manager : MonoBehaviour
     /// True when a complete row, column or diagonal holds plValue 1, the player's mark placed in
     /// Inputs.
     /// </summary>
-    public bool hasAIWon()
+    public bool hasPlayerWon()
     {
 
         if (grid[0, 0] != null && grid[1, 1] != null && grid[2, 2] != null)
@@ -461,11 +461,11 @@ public class Manager : MonoBehaviour
     {
         // The win checks come before the free-cell check, so a full board that also holds a line
         // scores as a win or loss, not as 0.
-        if (hasPlayerWon())
+        if (hasAIWon())
         {
             return 1;
         }
-        if (hasAIWon())
+        if (hasPlayerWon())
         {
             return -1;
         }
@@ -546,7 +546,7 @@ public class Manager : MonoBehaviour
             text.text = "Draw!";
             return true;
         }
-        else if (hasPlayerWon())
+        else if (hasAIWon())
         {
             text.text = "Lost again...";
             return true;
