@@ -486,14 +486,12 @@ public class Manager : MonoBehaviour
             if (turn == 1)
             {
                 Node newMove = new Node();
-                int value = alfa;
                 newMove.xValue = move.xValue;
                 newMove.yValue = move.yValue;
                 newMove.plValue = 2;
                 grid[move.xValue, move.yValue] = newMove;
                 int result = MinMax(depth + 1, 2, alfa, beta);
-                value = Mathf.Min(result, value);
-                alfa = Mathf.Min(alfa, value);
+                alfa = Mathf.Min(alfa, result);
                 if (beta <= alfa) break;
                 scores.Add(result);
                 // Only the top call records per-cell results. BestMove reads these, so depth must
@@ -511,14 +509,12 @@ public class Manager : MonoBehaviour
             else if (turn == 2)
             {
                 Node newMove = new Node();
-                int value = beta;
                 newMove.xValue = move.xValue;
                 newMove.yValue = move.yValue;
                 newMove.plValue = 1;
                 grid[move.xValue, move.yValue] = newMove;
                 int result = MinMax(depth + 1, 1, alfa, beta);
-                value = Mathf.Max(value, result);
-                beta = Mathf.Max(beta, value);
+                beta = Mathf.Max(beta, result);
                 if (beta <= alfa) break;
                 scores.Add(result);
             }
